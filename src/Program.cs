@@ -16,7 +16,6 @@ namespace Hedgehog.Client.Launcher.Updater
         public static void Main()
         {
             StringResourceManager srm = new StringResourceManager();
-            string caption = srm.GetString("LBL-APP-TITLE");
 
             // creates an instance of the settings manager
             SettingsService settingsService = new SettingsService();
@@ -25,20 +24,22 @@ namespace Hedgehog.Client.Launcher.Updater
             string[] args = Environment.GetCommandLineArgs();
             args = args.Skip(1).ToArray();
 
+            // check if arg is language switch
+            if (args.Length > 0 && (args[0].StartsWith("-l:") || args[0].StartsWith("--lang:")))
+            {
+                var arg = args[0].Split(new char[] { ':' })[1];
+                string[] approvedLanguages = { "fr-CA", "es-US" };
+                if (approvedLanguages.Contains(arg))
+                {
+                    Thread.CurrentThread.CurrentUICulture = new CultureInfo(arg);
+                }
+                args = args.Skip(1).ToArray();   // shift array for next argument
+            }
+
+            string caption = srm.GetString("LBL-APP-TITLE");
+
             if (args.Length > 0)
             {
-                // check if arg is language switch
-                if (args[0].StartsWith("-l:") || args[0].StartsWith("--lang:"))
-                {
-                    var arg = args[0].Split(new char[] { ':' })[1];
-                    string[] approvedLanguages = { "fr-CA", "es-US" };
-                    if (approvedLanguages.Contains(arg))
-                    {
-                        Thread.CurrentThread.CurrentUICulture = new CultureInfo(arg);
-                    }
-                    args = args.Skip(1).ToArray();   // shift array for next argument
-                }
-
                 if (args[0] == "-r" || args[0] == "--reset")
                 {
                     if (MessageBox.Show(srm.GetString("MSG-SETTING-RESET-CONFIRMATION"), caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
