@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 
@@ -15,7 +16,7 @@ namespace Hedgehog.Client.Launcher.Updater
                 {
                     // refuse any entry whose path would land outside the target folder
                     var entryPath = Path.GetFullPath(Path.Combine(targetRoot, entry.FullName));
-                    if (!entryPath.StartsWith(targetRoot))
+                    if (!entryPath.StartsWith(targetRoot, StringComparison.Ordinal))
                         throw new IOException($"Zip entry '{entry.FullName}' is outside the target folder.");
 
                     // folder entries end with a separator and have no name
