@@ -91,10 +91,10 @@ namespace UpdateServer
         static void Main(string[] args)
         {
             var port = args.Length > 0 ? int.Parse(args[0]) : 5080;
-            var packFolder = args.Length > 1 ? args[1]
-                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "HedgehogClientLauncher", "bin", "Debug", "net48");
-            Start(port, Path.GetFullPath(packFolder));
-            Console.WriteLine($"Update server stand-in on http://localhost:{port}/ serving {Path.GetFullPath(packFolder)}");
+            var packFolder = Path.GetFullPath(args.Length > 1 ? args[1]
+                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "HedgehogClientLauncher", "bin", "Debug", "net48"));
+            Start(port, packFolder);
+            Console.WriteLine($"Update server stand-in on http://localhost:{port}/ serving {packFolder}");
             Thread.Sleep(Timeout.Infinite);
         }
     }

@@ -1,8 +1,6 @@
 using System.Configuration;
-using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace Hedgehog.Client.Launcher.Updater.Tests
@@ -41,7 +39,7 @@ namespace Hedgehog.Client.Launcher.Updater.Tests
 
             Call<object>(typeof(Program), "ResetSettings", settingsService);
 
-            var saved = JsonConvert.DeserializeObject<LauncherUpdaterSettings>(File.ReadAllText(Paths.LauncherUpdaterSettingsFile));
+            var saved = SavedSettings();
             Assert.Equal(ConfigurationManager.AppSettings["BaseAddress"], saved.ServerBaseAddress);
             Assert.Equal(0, saved.ClientLauncherAppPackTimeStamp);
         }

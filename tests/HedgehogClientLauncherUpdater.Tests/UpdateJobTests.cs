@@ -2,7 +2,6 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace Hedgehog.Client.Launcher.Updater.Tests
@@ -10,9 +9,6 @@ namespace Hedgehog.Client.Launcher.Updater.Tests
     public class UpdateJobTests : UpdaterTest
     {
         private readonly StringResourceManager _srm = new StringResourceManager();
-
-        private static LauncherUpdaterSettings SavedSettings() =>
-            JsonConvert.DeserializeObject<LauncherUpdaterSettings>(File.ReadAllText(Paths.LauncherUpdaterSettingsFile));
 
         [Fact]
         public async Task InstallsTheLauncherThenFindsNoUpdateAndKeepsTheLauncherSettingsAcrossAChangedPack()

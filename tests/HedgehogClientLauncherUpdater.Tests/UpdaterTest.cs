@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +36,9 @@ namespace Hedgehog.Client.Launcher.Updater.Tests
                 Directory.Delete(Paths.VendorAppDataDir, true);
             Paths.ServerBaseAddress = ConfigurationManager.AppSettings["BaseAddress"];
         }
+
+        protected static LauncherUpdaterSettings SavedSettings() =>
+            JsonConvert.DeserializeObject<LauncherUpdaterSettings>(File.ReadAllText(Paths.LauncherUpdaterSettingsFile));
 
         protected static string InstalledLauncherExe => Path.Combine(Paths.LauncherAppDir, Paths.LauncherAppExeName);
 
