@@ -27,15 +27,15 @@ namespace Hedgehog.Client.Launcher.Updater
             {
                 var webApiPath = (Paths.ServerBaseAddress.EndsWith("/") ? string.Empty : "/") + Paths.LauncherAppPackTimeStampApiPath;
 
-                HttpClient client = new HttpClient();
-                HttpResponseMessage response = await client.GetAsync(Paths.ServerBaseAddress + webApiPath);
+                using HttpClient client = new HttpClient();
+                using HttpResponseMessage response = await client.GetAsync(Paths.ServerBaseAddress + webApiPath);
                 if (!response.IsSuccessStatusCode)
                 {
                     throw new Exception(string.Format(_srm.GetString("ERR-GET-TIMESTAMP-FAIL"), response.StatusCode));
                 }
                 return await response.Content.ReadAsAsync<long>();
             }
-            catch
+            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
             {
                 var hostResponse = _srm.GetString("ERR-SERVER-NO-RESPONSE");
                 throw new Exception(string.Format(_srm.GetString("ERR-GET-TIMESTAMP-FAIL"), hostResponse));
@@ -95,6 +95,7 @@ namespace Hedgehog.Client.Launcher.Updater
                 foreach (Process process in localByName)
                 {
                     process.Kill();
+                    process.WaitForExit();
                 }
 
                 // backup current launcher app exe and config files
@@ -102,13 +103,6 @@ namespace Hedgehog.Client.Launcher.Updater
                 File.Copy(launcherAppExePath, tempLauncherAppExePath, true);
                 File.Copy(launcherAppExePath + ".config", tempLauncherAppExePath + ".config", true);
             }
-
-            // delete all files in launcher app folder
-            if (Directory.Exists(Paths.LauncherAppDir))
-                Directory.Delete(Paths.LauncherAppDir, true);
-
-            // re-create launcher app folder
-            Directory.CreateDirectory(Paths.LauncherAppDir);
 
             // create target extraction folder
             var zipFileParentFolder = Path.Combine(GetTempFolder(), Path.GetFileNameWithoutExtension(zipFile));
@@ -119,6 +113,13 @@ namespace Hedgehog.Client.Launcher.Updater
             SafeZipExtractor.Extract(zipFile, zipFileParentFolder);
 
             var newLauncherAppFolder = GetExtractedAppFiles(zipFileParentFolder);
+
+            // delete all files in launcher app folder
+            if (Directory.Exists(Paths.LauncherAppDir))
+                Directory.Delete(Paths.LauncherAppDir, true);
+
+            // re-create launcher app folder
+            Directory.CreateDirectory(Paths.LauncherAppDir);
 
             // copy the new one to launcher app folder
             CopyFiles(newLauncherAppFolder, Paths.LauncherAppDir);
@@ -148,14 +149,14 @@ namespace Hedgehog.Client.Launcher.Updater
         {
             var zipFile = Path.Combine(GetTempFolder(), Paths.LauncherAppPackZipFile);
 
-            var httpClient = new HttpClient();
-            HttpResponseMessage response = httpClient.GetAsync(url).Result;
+            using var httpClient = new HttpClient();
+            using HttpResponseMessage response = httpClient.GetAsync(url).Result;
             if (!response.IsSuccessStatusCode)
             {
                 throw new Exception(string.Format(_srm.GetString("ERR-DWNLD-FAILED"), response.StatusCode));
             }               
 
-            FileStream fileStream = new FileStream(zipFile, FileMode.Create, FileAccess.Write);
+            using FileStream fileStream = new FileStream(zipFile, FileMode.Create, FileAccess.Write);
             response.Content.CopyToAsync(fileStream).Wait();
             fileStream.Close();
 

@@ -74,8 +74,8 @@ namespace Hedgehog.Client.Launcher.Updater
             {
                 var webApiPath = (address.EndsWith("/") ? string.Empty : "/") + Paths.LauncherAppPackTimeStampApiPath;
 
-                HttpClient client = new HttpClient();
-                HttpResponseMessage response = await client.GetAsync(address + webApiPath);
+                using HttpClient client = new HttpClient();
+                using HttpResponseMessage response = await client.GetAsync(address + webApiPath);
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     Paths.ServerBaseAddress = address;

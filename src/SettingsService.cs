@@ -13,7 +13,7 @@ namespace Hedgehog.Client.Launcher.Updater
 
         public SettingsService()
         {
-            InitializeAsync();
+            InitializeAsync().GetAwaiter().GetResult();
         }
 
         public LauncherUpdaterSettings Settings 
@@ -78,7 +78,7 @@ namespace Hedgehog.Client.Launcher.Updater
             if (File.Exists(Path.Combine(Paths.LauncherAppDir, Paths.LauncherAppExeName)))
             {
                 var versionInfo = FileVersionInfo.GetVersionInfo(Path.Combine(Paths.LauncherAppDir, Paths.LauncherAppExeName));
-                return new Version(versionInfo.FileVersion);
+                return new Version(versionInfo.FileMajorPart, versionInfo.FileMinorPart, versionInfo.FileBuildPart, versionInfo.FilePrivatePart);
             }
 
             return new Version();

@@ -1,4 +1,5 @@
 using System.Configuration;
+using System.IO;
 using System.Reflection;
 using System.Threading.Tasks;
 using Xunit;
@@ -42,6 +43,15 @@ namespace Hedgehog.Client.Launcher.Updater.Tests
             var saved = SavedSettings();
             Assert.Equal(ConfigurationManager.AppSettings["BaseAddress"], saved.ServerBaseAddress);
             Assert.Equal(0, saved.ClientLauncherAppPackTimeStamp);
+        }
+
+        [Fact]
+        public void ACorruptSettingsFileFailsAtStartWithItsOwnError()
+        {
+            new SettingsService();
+            File.WriteAllText(Paths.LauncherUpdaterSettingsFile, "{ \"ServerBaseAddress\": ");
+
+            Assert.ThrowsAny<Newtonsoft.Json.JsonException>(() => new SettingsService());
         }
     }
 }

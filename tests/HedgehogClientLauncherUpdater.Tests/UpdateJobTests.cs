@@ -53,15 +53,17 @@ namespace Hedgehog.Client.Launcher.Updater.Tests
         }
 
         [Fact]
-        public async Task APackWithoutTheLauncherGivesExtractedAppNotFound()
+        public async Task APackWithoutTheLauncherGivesExtractedAppNotFoundAndKeepsTheInstalledLauncher()
         {
             Paths.ServerBaseAddress = Serve(NewPack(withLauncher: false));
             var processor = new Processor(new SettingsService());
+            Directory.Move(NewPack(withLauncher: true), Paths.LauncherAppDir);
 
             var (_, zipFile) = await processor.CheckForUpdateAsync();
             var error = Assert.Throws<FileNotFoundException>(() => processor.RunUpdate(zipFile));
 
             Assert.Equal(_srm.GetString("ERR-EXTRACTED-APP-NOT-FOUND"), error.Message);
+            Assert.True(File.Exists(InstalledLauncherExe));
         }
 
         [Fact]
