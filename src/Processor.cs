@@ -90,7 +90,7 @@ namespace Hedgehog.Client.Launcher.Updater
             var launcherAppExePath = Path.Combine(Paths.LauncherAppDir, Paths.LauncherAppExeName);
             if (File.Exists(launcherAppExePath))
             {
-                // kill all sll instances of the launcher app
+                // kill all instances of the launcher app
                 Process[] localByName = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Paths.LauncherAppExeName));
                 foreach (Process process in localByName)
                 {
@@ -136,8 +136,7 @@ namespace Hedgehog.Client.Launcher.Updater
 
         private string GetExtractedAppFiles(string extractionFolder)
         {
-            var launcherExeName = Paths.LauncherAppExeName;
-            var files = Directory.GetFiles(extractionFolder, launcherExeName, SearchOption.AllDirectories);
+            var files = Directory.GetFiles(extractionFolder, Paths.LauncherAppExeName, SearchOption.AllDirectories);
 
             if (files.Length == 0)
                 throw new FileNotFoundException(_srm.GetString("ERR-EXTRACTED-APP-NOT-FOUND"));
