@@ -60,7 +60,7 @@ namespace Hedgehog.Client.Launcher.Updater
             this.okButton.TabIndex = 2;
             this.okButton.Text = "Okay";
             this.okButton.UseVisualStyleBackColor = true;
-            this.okButton.Click += new System.EventHandler(this.okayButton_Click);
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
             // 
             // cancelButton
             // 

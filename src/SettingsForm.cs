@@ -27,7 +27,7 @@ namespace Hedgehog.Client.Launcher.Updater
             textBox1.Text = hostUrl;
         }
 
-        private async void okayButton_Click(object sender, EventArgs e)
+        private async void okButton_Click(object sender, EventArgs e)
         {
             if (!ValidateServerAddress(textBox1.Text))
             {
